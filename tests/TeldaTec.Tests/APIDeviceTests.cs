@@ -45,11 +45,12 @@ namespace TeldaTec.Tests
             results.Add(taskResult);
         }
 
-        void AssertReported(APIDEVICE_TASK task)
+        TASK_RESULT AssertReported(APIDEVICE_TASK task, bool bSuccess = true)
         {
             TASK_RESULT last = results[results.Count - 1];
             Assert.Equal(task, (APIDEVICE_TASK)last.iTaskID);
-            Assert.True(last.bSuccess);
+            Assert.Equal(bSuccess, last.bSuccess);
+            return last;
         }
 
         REALTIME_INFO RTData()
@@ -115,10 +116,7 @@ namespace TeldaTec.Tests
         public void SearchesTrackTheTargetUntilAborted()
         {
             Assert.Equal(0, dev.AccSearch());
-            TASK_RESULT failed = results[results.Count - 1];
-            Assert.Equal(APIDEVICE_TASK.APIDEVICE_ACC_SEARCH, (APIDEVICE_TASK)failed.iTaskID);
-            Assert.False(failed.bSuccess);
-            Assert.NotEqual(0, failed.iErrorCode);
+            Assert.NotEqual(0, AssertReported(APIDEVICE_TASK.APIDEVICE_ACC_SEARCH, false).iErrorCode);
             Assert.Equal(OPERATION_MODE.OP_Idle, RTData().Operation_Mode);
 
             Assert.Equal(0, dev.TargetSearch(2500.5f));
