@@ -179,7 +179,7 @@ namespace TeldaTec
     /// collector can reclaim it and leave the native side holding a dead function pointer.
     /// </summary>
     [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
-    public delegate void MyCallBackDelegate(IntPtr p1, IntPtr p2);
+    public delegate void MyCallBackDelegate(IntPtr taskResultPtr, IntPtr ptr);
 
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public struct I_VECTOR2
@@ -457,7 +457,7 @@ namespace TeldaTec
         [DllImport("NRK.Instruments.APIInteropDLL.dll", EntryPoint = "Home")]
         private static extern Int32 Home(Int32 x);
         [DllImport("NRK.Instruments.APIInteropDLL.dll", EntryPoint = "JogBy")]
-        private static extern Int32 JogBy(ref TARGET_JOG gg);
+        private static extern Int32 JogBy(ref TARGET_JOG jog);
 
         [DllImport("NRK.Instruments.APIInteropDLL.dll", EntryPoint = "Disconnect")]
         private static extern Int32 Disconnect();
@@ -576,13 +576,9 @@ namespace TeldaTec
             return EnableCamera(avgTime);
         }
 
-        /// <summary>
-        /// The parameter name here differs from the interface's numberOfTimes, but the value is
-        /// forwarded unchanged.
-        /// </summary>
-        Int32 InterfaceAPIDevice.StartCamera(Int32 avgTime)
+        Int32 InterfaceAPIDevice.StartCamera(Int32 numberOfTimes)
         {
-            return StartCamera(avgTime);
+            return StartCamera(numberOfTimes);
         }
 
         Int32 InterfaceAPIDevice.JogBy(ref TARGET_JOG jog)
@@ -598,9 +594,9 @@ namespace TeldaTec
             return GetRTData(ref rtInfo);
         }
 
-        Int32 InterfaceAPIDevice.JogTo(ref TARGET_EXTENDED jog)
+        Int32 InterfaceAPIDevice.JogTo(ref TARGET_EXTENDED tarEx)
         {
-            return JogTo(ref jog);
+            return JogTo(ref tarEx);
         }
 
         Int32 InterfaceAPIDevice.TargetSearch(float fEstDis)
