@@ -73,16 +73,16 @@ namespace WpfApplication1
             // Offsets must match the native TASK_RESULT layout: the one-byte success flag at 8 is
             // padded, so the error code starts at 12.
             taskResult.dwSize = (uint)Marshal.ReadInt32(taskResultPtr,0);
-            taskResult.iTaskID = (int)Marshal.ReadInt32(taskResultPtr, 4);
+            taskResult.iTaskID = Marshal.ReadInt32(taskResultPtr, 4);
             // Only a byte value of exactly 1 counts as success; any other non-zero value reads as
             // failure.
             taskResult.bSuccess = (Marshal.ReadByte(taskResultPtr, 8) == 1);
-            taskResult.iErrorCode = (int)Marshal.ReadInt32(taskResultPtr, 12);
-            taskResult.iResult1 = (int)Marshal.ReadInt32(taskResultPtr, 16);
-            taskResult.iResult2 = (int)Marshal.ReadInt32(taskResultPtr, 20);
-            taskResult.fv3.x = (int)Marshal.ReadInt32(taskResultPtr, 24);
-            taskResult.fv3.y = (int)Marshal.ReadInt32(taskResultPtr, 28);
-            taskResult.fv3.z = (int)Marshal.ReadInt32(taskResultPtr, 32);
+            taskResult.iErrorCode = Marshal.ReadInt32(taskResultPtr, 12);
+            taskResult.iResult1 = Marshal.ReadInt32(taskResultPtr, 16);
+            taskResult.iResult2 = Marshal.ReadInt32(taskResultPtr, 20);
+            taskResult.fv3.x = Marshal.ReadInt32(taskResultPtr, 24);
+            taskResult.fv3.y = Marshal.ReadInt32(taskResultPtr, 28);
+            taskResult.fv3.z = Marshal.ReadInt32(taskResultPtr, 32);
         }
     }
 }
