@@ -90,11 +90,6 @@ namespace TeldaTec
         INNOVO_OFF, SINGLE_SMR_ON, MULTI_SMR_ON, MANUAL_SMR_MODE_ON, INNOVO_CALIB_ON, SHAKE2DRIVE_ON, TEACHING_ON, TEACH_EXECUTE_ON, VIDEO_MODE_ON
     }
 
-    /// <summary>
-    /// The values are positional and do not match OPERATION_MODE. For example, SEARCH is 7 here,
-    /// while OP_SpiralSearch is also 7 but TRACK_IDLE is 3 and OP_IndexSearch is 5. Do not cast
-    /// between the two enums.
-    /// </summary>
     public enum TRACKEROPMODE
     {
         IDLE ,
